@@ -24,7 +24,7 @@ namespace RENLAVIO
 	class TheMain
 	{
 
-		static readonly char dirSplitter = '\\';
+		static readonly char dirSplitter = Path.DirectorySeparatorChar;
 
 		[STAThread]
 		static void Main(string[] args)
@@ -68,7 +68,7 @@ namespace RENLAVIO
 
 			// The program name is basically the current executable's name (without the extension .exe)
 			String notepadOutputFile = System.Environment.GetCommandLineArgs()[0];
-			// Names the output after the running executable, so a path with no backslash still
+			// Names the output after the running executable, so a path with no separator still
 			// gives index 0, but a name with no dot makes the length negative and Substring
 			// throws.
 			int tempIndexOf = notepadOutputFile.LastIndexOf(dirSplitter) + 1;
@@ -87,7 +87,7 @@ namespace RENLAVIO
 			// dumping output to a output file, followed by ticks of time spent in this part
 			int ind = args[0].LastIndexOf(dirSplitter);
 			int ddot = args[0].LastIndexOf('.');
-			// With no extension the whole name after the last backslash is used as the stem.
+			// With no extension the whole name after the last separator is used as the stem.
 			if (ddot < 0)
 				ddot = args[0].Length;
 			string outFile = args[0].Substring(ind + 1, ddot - ind - 1) + "_" + method + "_" + notepadOutputFile + ".bin";
