@@ -50,9 +50,9 @@ namespace RENLAVIO.Tests
 		// The unnormalised DCT-II of the image above, summed over its lit pixels.
 		static double Expected(int u, int v)
 		{
-			int[,] lit = { { 1, 0, 200 }, { 4, 2, 100 } };
-			double sum = 127.5 * Math.Cos(Math.PI * u * 5 / 10) * Math.Cos(Math.PI * v * 3 / 6);
-			for (int i = 0; i < 2; i++)
+			double[,] lit = { { 1, 0, 200 }, { 4, 2, 100 }, { 2, 1, 127.5 } };
+			double sum = 0;
+			for (int i = 0; i < 3; i++)
 				sum += lit[i, 2] * Math.Cos(Math.PI * u * (2 * lit[i, 0] + 1) / 10) * Math.Cos(Math.PI * v * (2 * lit[i, 1] + 1) / 6);
 			return sum;
 		}
