@@ -29,9 +29,9 @@ namespace RENLAVIO
 		[STAThread]
 		static void Main(string[] args)
 		{
-			// Anything other than exactly two arguments prints usage and exits without opening the
-			// image.
-			if (args.Length != 2)
+			// Anything other than exactly two arguments, or a method that is not a number, prints
+			// usage and exits without opening the image.
+			if (args.Length != 2 || !int.TryParse(args[1], out int method))
 			{
 				Console.WriteLine("Usage: bartipan.exe image_name method_num");
 				Console.WriteLine("Supported methods: 0 (brute-force) 1 (optim1) 2 (optim2)");
@@ -43,7 +43,6 @@ namespace RENLAVIO
 			double[] result = new double[newMap.Width * newMap.Height];
 
 
-			int method = int.Parse(args[1]);
 			IDCTMethod executor;
 			switch (method)
 			{
@@ -87,8 +86,9 @@ namespace RENLAVIO
 			// dumping output to a output file, followed by ticks of time spent in this part
 			int ind = args[0].LastIndexOf(dirSplitter);
 			int ddot = args[0].LastIndexOf('.');
-			// With no extension the whole name after the last separator is used as the stem.
-			if (ddot < 0)
+			// With no extension (no dot after the last separator) the whole name after the last
+			// separator is used as the stem.
+			if (ddot <= ind)
 				ddot = args[0].Length;
 			string outFile = args[0].Substring(ind + 1, ddot - ind - 1) + "_" + method + "_" + notepadOutputFile + ".bin";
 			BinaryWriter bw = new BinaryWriter(new FileStream(outFile, FileMode.Create, FileAccess.Write));

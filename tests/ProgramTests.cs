@@ -34,16 +34,16 @@ namespace RENLAVIO.Tests
 			return folder;
 		}
 
-		// Writes a 5x3 black image with three lit pixels of different brightness into folder/pics.
-		static void WriteImage(string folder, string name)
+		// Writes a 5x3 black image with three lit pixels of different brightness to folder/path.
+		static void WriteImage(string folder, string path)
 		{
-			Directory.CreateDirectory(Path.Combine(folder, "pics"));
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(folder, path)));
 			using (Bitmap bmp = new Bitmap(5, 3, PixelFormat.Format24bppRgb))
 			{
 				bmp.SetPixel(1, 0, Color.FromArgb(200, 200, 200));
 				bmp.SetPixel(4, 2, Color.FromArgb(100, 100, 100));
 				bmp.SetPixel(2, 1, Color.FromArgb(255, 0, 0));
-				bmp.Save(Path.Combine(folder, "pics", name), ImageFormat.Bmp);
+				bmp.Save(Path.Combine(folder, path), ImageFormat.Bmp);
 			}
 		}
 
@@ -65,7 +65,7 @@ namespace RENLAVIO.Tests
 		public void TransformWritesCoefficientsAndReport(int method)
 		{
 			string folder = NewFolder();
-			WriteImage(folder, "img.bmp");
+			WriteImage(folder, "pics/img.bmp");
 			string[] report = Run(folder, "pics/img.bmp", method.ToString()).Trim().Split(';');
 
 			Assert.Equal(new[] { "bartipan.exe", "img", method.ToString() }, new[] { report[0], report[1], report[2] });
@@ -78,21 +78,25 @@ namespace RENLAVIO.Tests
 			Directory.Delete(folder, true);
 		}
 
-		[Fact]
-		public void ImageWithoutExtensionUsesWholeNameAsStem()
+		[Theory]
+		[InlineData("pics/img")]
+		[InlineData("pics.d/img")]
+		public void ImageWithoutExtensionUsesWholeNameAsStem(string path)
 		{
 			string folder = NewFolder();
-			WriteImage(folder, "img");
-			Assert.StartsWith("bartipan.exe;img;0;", Run(folder, "pics/img", "0"));
+			WriteImage(folder, path);
+			Assert.StartsWith("bartipan.exe;img;0;", Run(folder, path, "0"));
 			Assert.True(File.Exists(Path.Combine(folder, "img_0_bartipan.bin")));
 			Directory.Delete(folder, true);
 		}
 
-		[Fact]
-		public void WrongArgumentCountPrintsUsageAndWritesNothing()
+		[Theory]
+		[InlineData("only_one")]
+		[InlineData("img.bmp not_a_number")]
+		public void WrongArgumentsPrintUsageAndWriteNothing(string arguments)
 		{
 			string folder = NewFolder();
-			string output = Run(folder, "only_one");
+			string output = Run(folder, arguments);
 			Assert.Equal("Usage: bartipan.exe image_name method_num\nSupported methods: 0 (brute-force) 1 (optim1) 2 (optim2)\n", output.Replace("\r", ""));
 			Assert.Empty(Directory.GetFiles(folder));
 			Directory.Delete(folder, true);
