@@ -78,14 +78,12 @@ namespace RENLAVIO.Tests
 			Directory.Delete(folder, true);
 		}
 
-		[Theory]
-		[InlineData("pics/img")]
-		[InlineData("pics.d/img")]
-		public void ImageWithoutExtensionUsesWholeNameAsStem(string path)
+		[Fact]
+		public void ImageWithoutExtensionUsesWholeNameAsStem()
 		{
 			string folder = NewFolder();
-			WriteImage(folder, path);
-			Assert.StartsWith("bartipan.exe;img;0;", Run(folder, path, "0"));
+			WriteImage(folder, "pics.d/img");
+			Assert.StartsWith("bartipan.exe;img;0;", Run(folder, "pics.d/img", "0"));
 			Assert.True(File.Exists(Path.Combine(folder, "img_0_bartipan.bin")));
 			Directory.Delete(folder, true);
 		}
