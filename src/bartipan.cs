@@ -66,13 +66,13 @@ namespace RENLAVIO
 			}
 
 			// The program name is basically the current executable's name (without the extension .exe)
-			String notepadOutputFile = System.Environment.GetCommandLineArgs()[0];
+			String programName = Environment.GetCommandLineArgs()[0];
 			// Names the output after the running executable, so a path with no separator still
 			// gives index 0, but a name with no dot makes the length negative and Substring
 			// throws.
-			int tempIndexOf = notepadOutputFile.LastIndexOf(dirSplitter) + 1;
-			int lastIndexOf = notepadOutputFile.LastIndexOf('.');
-			notepadOutputFile = notepadOutputFile.Substring(tempIndexOf, lastIndexOf - tempIndexOf);
+			int nameStart = programName.LastIndexOf(dirSplitter) + 1;
+			int extensionStart = programName.LastIndexOf('.');
+			programName = programName.Substring(nameStart, extensionStart - nameStart);
 
 			// record ticks
 			long startTicks = Environment.TickCount;
@@ -90,7 +90,7 @@ namespace RENLAVIO
 			// separator is used as the stem.
 			if (ddot <= ind)
 				ddot = args[0].Length;
-			string outFile = args[0].Substring(ind + 1, ddot - ind - 1) + "_" + method + "_" + notepadOutputFile + ".bin";
+			string outFile = args[0].Substring(ind + 1, ddot - ind - 1) + "_" + method + "_" + programName + ".bin";
 			BinaryWriter bw = new BinaryWriter(new FileStream(outFile, FileMode.Create, FileAccess.Write));
 			for (int x = 0; x < result.Length; x++)
 				bw.Write(result[x]);
@@ -102,7 +102,7 @@ namespace RENLAVIO
 
 			// The report line is semicolon separated: program, image stem, method, elapsed
 			// milliseconds.
-			Console.Write(notepadOutputFile + ".exe");
+			Console.Write(programName + ".exe");
 			Console.Write(";");
 			Console.Write(args[0].Substring(ind + 1, ddot - ind - 1));
 			Console.Write(";");
