@@ -32,10 +32,10 @@ namespace RENLAVIO
 			for (int u = 0; u < bmp.Width; u++)
 			{
 				// optimization 1 --- loop invariant code motion
-				double cosIn1 = Math.PI / (2 * bmp.Width);
+				double cosTerm1 = Math.PI / (2 * bmp.Width);
 				// Width and Height do not change inside the loop, so these scales stay fixed for
 				// every u.
-				double cosIn3 = Math.PI / (2 * bmp.Height);
+				double cosTerm2 = Math.PI / (2 * bmp.Height);
 				for (int v = 0; v < bmp.Height; v++)
 				{
 					double sum = 0;
@@ -43,12 +43,12 @@ namespace RENLAVIO
 					for (int x = 0; x < bmp.Width; x++)
 					{
 						// optimization 1 --- loop invariant code motion
-						double cos1 = Math.Cos(cosIn1 * u * (2 * x + 1));
+						double cos1 = Math.Cos(cosTerm1 * u * (2 * x + 1));
 
 						for (int y = 0; y < bmp.Height; y++)
 						{
 							// optimization 1 --- loop invariant code motion
-							double cos2 = Math.Cos(cosIn3 * v * (2 * y + 1));
+							double cos2 = Math.Cos(cosTerm2 * v * (2 * y + 1));
 
 							sum +=
 								source[y * bmp.Width + x] *
