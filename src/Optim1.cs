@@ -14,11 +14,11 @@ namespace RENLAVIO
 		{
 			// convert bmp to 2-D array
 			source = new double[w * h];
-			for (int x = 0; x < h; x++)
+			for (int row = 0; row < h; row++)
 			{
-				for (int y = 0; y < w; y++)
+				for (int col = 0; col < w; col++)
 				{
-					source[x * w + y] = bmp.GetPixel(y, x).GetBrightness() * 255;
+					source[row * w + col] = bmp.GetPixel(col, row).GetBrightness() * 255;
 				}
 			}
 		}

@@ -17,9 +17,9 @@ namespace RENLAVIO
 		{
 			// convert bmp to 2-D array
 			source = new double[w * h];
-			for (int x = 0; x < h; x++)
-				for (int y = 0; y < w; y++)
-					source[x * w + y] = bmp.GetPixel(y, x).GetBrightness() * 255;
+			for (int row = 0; row < h; row++)
+				for (int col = 0; col < w; col++)
+					source[row * w + col] = bmp.GetPixel(col, row).GetBrightness() * 255;
 
 			double cosTerm1 = Math.PI / (2 * w);
 			double cosTerm2 = Math.PI / (2 * h);
